@@ -30,8 +30,6 @@ public class Player : MonoBehaviour
         // the wait in CheckFinishedDying.
         GetComponent<Collider2D>().enabled = false;
         GetComponent<Animator>().SetTrigger("Die");
-        // Zeroed first so the knockback impulse does not add to the current motion.
-        GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
         float x = 1;
         float y = 1;
@@ -63,6 +61,8 @@ public class Player : MonoBehaviour
             y = GetComponent<Rigidbody2D>().velocity.y <= 0.1f ? 1 : -1;
         }
 
+        // Zeroed first so the knockback impulse does not add to the current motion.
+        GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         GetComponent<Rigidbody2D>().AddForce(new Vector2(dieForce.x * x, dieForce.y * y), ForceMode2D.Impulse);
         StartCoroutine(CheckFinishedDying());
     }
@@ -84,6 +84,7 @@ public class Player : MonoBehaviour
         isDying = false;
         // Respawning puts the player back where it stood at Start.
         transform.position = respawnPoint;
+        GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         GetComponent<Collider2D>().enabled = true;
         GetComponent<Animator>().SetTrigger("Respawn");
     }

@@ -61,6 +61,7 @@ public class Jobs
         Scene.Hold("wait", 1);
         Assert.False(player.isDying);
         Assert.Equal(new Vector3(2, 0, 0), player.transform.position);
+        Assert.Equal(Vector2.zero, body.velocity);
         Assert.True(player.GetComponent<Collider2D>().enabled);
     }
 }
